@@ -62,9 +62,17 @@ static class Play
 
     public static string Sounds(Action play)
     {
+        var standard = Console.Out;
         var output = new StringWriter();
         Console.SetOut(output);
-        play();
+        try
+        {
+            play();
+        }
+        finally
+        {
+            Console.SetOut(standard);
+        }
         return output.ToString();
     }
 }

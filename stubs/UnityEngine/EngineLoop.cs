@@ -62,25 +62,25 @@ namespace UnityEngine
         public static void Quit() => Send("OnApplicationQuit");
 
         /// <summary>The active objects of the scene, parents before their children.</summary>
-        public static List<GameObject> Objects()
+        public static List<GameObject> Objects() => SceneManager.roots.ToList().SelectMany(Tree).ToList();
+
+        /// <summary>The object and its active children, parents first; none when it is inactive.</summary>
+        internal static List<GameObject> Tree(GameObject gameObject)
         {
-            var list = new List<GameObject>();
-            foreach (var root in SceneManager.roots.ToList()) Walk(root, list);
-            return list;
+            var tree = new List<GameObject>();
+            if (gameObject.activeSelf)
+            {
+                tree.Add(gameObject);
+                foreach (var child in gameObject.transform.children) tree.AddRange(Tree(child.gameObject));
+            }
+            return tree;
         }
 
-        internal static void Walk(GameObject gameObject, List<GameObject> into)
-        {
-            if (!gameObject.activeSelf) return;
-            into.Add(gameObject);
-            foreach (var child in gameObject.transform.children) Walk(child.gameObject, into);
-        }
+        internal static List<T> Components<T>(List<GameObject> objects) => objects.SelectMany(g => g.components.OfType<T>()).ToList();
 
         internal static void Wake(GameObject gameObject)
         {
-            var tree = new List<GameObject>();
-            Walk(gameObject, tree);
-            foreach (var behaviour in tree.SelectMany(g => g.components.OfType<MonoBehaviour>())) Call(behaviour, "Awake");
+            foreach (var behaviour in Components<MonoBehaviour>(Tree(gameObject))) Call(behaviour, "Awake");
         }
 
         internal static void Clear()
@@ -109,8 +109,7 @@ namespace UnityEngine
             routine.until = routine.body.Current is WaitForSeconds wait ? Time.time + wait.seconds : 0;
         }
 
-        private static List<MonoBehaviour> Behaviours() =>
-            Objects().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
+        private static List<MonoBehaviour> Behaviours() => Components<MonoBehaviour>(Objects()).Where(b => b.enabled).ToList();
 
         private static void Send(string message)
         {

@@ -57,12 +57,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
-        public T GetComponentInChildren<T>()
-        {
-            var tree = new List<GameObject>();
-            EngineLoop.Walk(this, tree);
-            return tree.SelectMany(g => g.components.OfType<T>()).FirstOrDefault();
-        }
+        public T GetComponentInChildren<T>() => EngineLoop.Components<T>(EngineLoop.Tree(this)).FirstOrDefault();
 
         public static GameObject Find(string name) => EngineLoop.Objects().FirstOrDefault(g => g.name == name);
 

@@ -48,7 +48,7 @@ namespace UnityEngine
         {
             float length = Vector2.Distance(direction, Vector2.zero);
             Vector2 end = length == 0 ? origin : origin + direction * (distance / length);
-            var hit = Colliders(EngineLoop.Objects()).FirstOrDefault(c =>
+            var hit = EngineLoop.Components<CircleCollider2D>(EngineLoop.Objects()).FirstOrDefault(c =>
                 (layerMask & 1 << c.gameObject.layer) != 0 && FromSegment(c.transform.position, origin, end) <= c.radius);
             return new RaycastHit2D { collider = hit };
         }
@@ -57,9 +57,9 @@ namespace UnityEngine
         internal static void Step()
         {
             var live = EngineLoop.Objects();
-            foreach (var body in live.SelectMany(g => g.components.OfType<Rigidbody2D>()))
+            foreach (var body in EngineLoop.Components<Rigidbody2D>(live))
                 body.transform.position += (Vector3)(body.velocity * Time.deltaTime);
-            var colliders = Colliders(live);
+            var colliders = EngineLoop.Components<CircleCollider2D>(live);
             var now = new HashSet<(CircleCollider2D, CircleCollider2D)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
@@ -87,9 +87,6 @@ namespace UnityEngine
         }
 
         private static (int, int) Pair(int a, int b) => (System.Math.Min(a, b), System.Math.Max(a, b));
-
-        private static List<CircleCollider2D> Colliders(List<GameObject> live) =>
-            live.SelectMany(g => g.components.OfType<CircleCollider2D>()).ToList();
 
         private static float FromSegment(Vector2 point, Vector2 start, Vector2 end)
         {
