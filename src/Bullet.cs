@@ -36,13 +36,16 @@ public class Bullet : MonoBehaviour
                    player = objPlayer.transform;
                 }
             }
-            Vector3 direction = player.position - transform.position;
-            direction.Normalize();        
-            // Atan2 measures from +x, and subtracting 90 aims the up axis. A target straight to
-            // the right gives -90.
-            float angle = Mathf.Atan2( direction.y, direction.x ) * Mathf.Rad2Deg - 90;
-            Quaternion rotation = Quaternion.Euler( 0, 0, angle );
-            transform.rotation = Quaternion.RotateTowards( transform.rotation, rotation, rotspeed * Time.deltaTime );
+            // Without a player the shot keeps its heading.
+            if(player != null){
+                Vector3 direction = player.position - transform.position;
+                direction.Normalize();        
+                // Atan2 measures from +x, and subtracting 90 aims the up axis. A target straight to
+                // the right gives -90.
+                float angle = Mathf.Atan2( direction.y, direction.x ) * Mathf.Rad2Deg - 90;
+                Quaternion rotation = Quaternion.Euler( 0, 0, angle );
+                transform.rotation = Quaternion.RotateTowards( transform.rotation, rotation, rotspeed * Time.deltaTime );
+            }
 
             Vector3 position = transform.position;
             Vector3 velocity = new Vector3( 0, maxspeed *Time.deltaTime, 0 );

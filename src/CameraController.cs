@@ -13,6 +13,8 @@ public class CameraController : MonoBehaviour {
     void Start () 
     {
         player = GameObject.Find("Player");
+        if (player == null)
+            return;
         offset = transform.position - player.transform.position;
     }
 
@@ -22,6 +24,7 @@ public class CameraController : MonoBehaviour {
     /// </summary>
     void LateUpdate () 
     {
-        transform.position = player.transform.position + offset;
+        if (player != null)
+            transform.position = player.transform.position + offset;
     }
 }

@@ -48,6 +48,10 @@ public class EnemyController : MonoBehaviour {
 		{
 			Destroy(gameObject);
 		}
+		if(player == null)
+		{
+			return;
+		}
 		distance = Vector2.Distance(player.position,transform.position);
 		
 		Vector3 direction = player.position - transform.position;

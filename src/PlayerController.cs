@@ -58,6 +58,7 @@ public class PlayerController : MonoBehaviour
 
     public GameObject playerbullet;
     private float cooldownTimer = 0;
+    private int messageCount = 0;
 
     // Use this for initialization
     void Start()
@@ -92,6 +93,8 @@ public class PlayerController : MonoBehaviour
         this.goldCount = PlayerPrefs.GetInt("Gold", 0);
         this.hasAxe = (PlayerPrefs.GetInt("Axe", 0) == 1) ? true : false;
         this.hasBoot = (PlayerPrefs.GetInt("Boot", 0) == 1) ? true : false;
+        if (this.hasBoot)
+            this.speed += new Vector2(1, 1);
         this.hasGun = (PlayerPrefs.GetInt("Gun", 0) == 1) ? true : false;
     }
     void Awake()
@@ -108,8 +111,8 @@ public class PlayerController : MonoBehaviour
                 MeleeAttack();
             else
             {
-                // Started on every Space press without a weapon; each coroutine hides the text 2
-                // seconds after its own start, so an earlier one can hide a newer message.
+                // Started on every Space press without a weapon; the text hides 2 seconds after the
+                // newest message started.
                 StartCoroutine(ShowMessage("I don't have any melee weapon!", 2));
             }
         }
@@ -518,7 +521,8 @@ public class PlayerController : MonoBehaviour
             if (!this.hasBoot)
             {
                 StartCoroutine(ShowMessage("Speed increase!", 2));
-                // Only the first pickup raises the speed, so repeat pickups cannot keep adding.
+                // Only the first pickup raises the speed, so repeat pickups cannot keep adding;
+                // boots loaded from the save raise it in LoadPlayerSetting.
                 this.speed += new Vector2(1, 1);
             }
             if (this.hasBoot)
@@ -576,9 +580,11 @@ public class PlayerController : MonoBehaviour
     /// <returns></returns>
     private IEnumerator ShowMessage(string message, float delay)
     {
+        int shown = ++messageCount;
         playePopText.text = message;
         playePopText.enabled = true;
         yield return new WaitForSeconds(delay);
-        playePopText.enabled = false;
+        if (shown == messageCount)
+            playePopText.enabled = false;
     }
 }

@@ -208,6 +208,11 @@ public class GameTests
             shot.notBlockBullet = false;
             Assert.Equal(left, Count("EnemyBullet(Clone)"));
         }
+        Load("Menu");
+        new GameObject("Lone enemy").AddComponent<EnemyController>().hitPoint = 20;
+        new GameObject("Lone shot").AddComponent<Bullet>();
+        Do(" x151");
+        Assert.Equal((1, 0), (Count("Lone enemy"), Count("Lone shot")));
     }
 
     [Fact]
@@ -234,6 +239,8 @@ public class GameTests
         Assert.Equal(0, At("Player").x);
         Assert.Equal(16, Hearts);
         Assert.Equal(30, Get<EnemyController>("Enemy(Clone)").hitPoint);
+        Do("RightArrow x2");
+        Assert.Equal(6, Get<Rigidbody2D>("Player").velocity.x);
     }
 
     [Theory]
