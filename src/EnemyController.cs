@@ -72,10 +72,10 @@ public class EnemyController : MonoBehaviour {
 		
 		// A zero-length ray only finds a wall collider at the enemy's own position, and such a hit
 		// stops movement.
-		RaycastHit2D seePlayer = Physics2D.Raycast(transform.position, direction, 0, Wall);
+		RaycastHit2D wallHit = Physics2D.Raycast(transform.position, direction, 0, Wall);
 		// The enemy moves along its up axis, which is the way it is turned, not straight at the
 		// player.
-		if(distance < discovery_distance_follow && !stun && !(bool)seePlayer)
+		if(distance < discovery_distance_follow && !stun && !(bool)wallHit)
 		{
 			Vector3 position = transform.position;
 			Vector3 velocity = new Vector3( 0, maxspeed *Time.deltaTime, 0 );

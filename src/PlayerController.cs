@@ -52,7 +52,7 @@ public class PlayerController : MonoBehaviour
     private int frames = 0;
     private float meleeCDTime = -1;
     private float escapeTime = 0f;
-    public static Text playePopText;
+    public static Text playerPopText;
 
     private AudioSource source;
 
@@ -78,7 +78,7 @@ public class PlayerController : MonoBehaviour
         this.CollectAxe(null, false);
         this.CollectGun(null, false);
         this.CollectBoots(null, false);
-        playePopText = GameObject.Find("popText").GetComponent<Text>();
+        playerPopText = GameObject.Find("popText").GetComponent<Text>();
         // Layer 13 is the temporary layer set on contact with layer 9, so while it is active the
         // player passes through layer-9 objects.
         Physics2D.IgnoreLayerCollision(13, 9, true);
@@ -272,12 +272,12 @@ public class PlayerController : MonoBehaviour
         switch (tag)
         {
             case "Enemy":
-                var myCollider = coll.gameObject.GetComponent<EnemyController>();
-                CollectHeart(null, -myCollider.meleeDamage);
+                var enemy = coll.gameObject.GetComponent<EnemyController>();
+                CollectHeart(null, -enemy.meleeDamage);
                 break;
             case "Boss":
-                var main = coll.gameObject.GetComponent<EnemyController>();
-                CollectHeart(null, -main.meleeDamage);
+                var boss = coll.gameObject.GetComponent<EnemyController>();
+                CollectHeart(null, -boss.meleeDamage);
                 break;
         }
         switch (layer)
@@ -564,12 +564,12 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     private void Movement()
     {
-        float horizonateController = Input.GetAxis("Horizontal");
-        float verticlController = Input.GetAxis("Vertical");
+        float horizontalInput = Input.GetAxis("Horizontal");
+        float verticalInput = Input.GetAxis("Vertical");
 
         this.movement = new Vector2(
-            speed.x * horizonateController,
-            speed.y * verticlController);
+            speed.x * horizontalInput,
+            speed.y * verticalInput);
     }
 
     /// <summary>
@@ -581,10 +581,10 @@ public class PlayerController : MonoBehaviour
     private IEnumerator ShowMessage(string message, float delay)
     {
         int shown = ++messageCount;
-        playePopText.text = message;
-        playePopText.enabled = true;
+        playerPopText.text = message;
+        playerPopText.enabled = true;
         yield return new WaitForSeconds(delay);
         if (shown == messageCount)
-            playePopText.enabled = false;
+            playerPopText.enabled = false;
     }
 }

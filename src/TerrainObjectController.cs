@@ -23,9 +23,9 @@ public class TerrainObjectController : MonoBehaviour
     {
         if (coll.gameObject.tag == "MeleeWeapon")
         {
-            MeleeWeaponController myCollider = coll.gameObject.GetComponent<MeleeWeaponController>();
+            MeleeWeaponController meleeWeapon = coll.gameObject.GetComponent<MeleeWeaponController>();
             // Hit points may go below zero; any value of 0 or less destroys the object.
-            hitPoint -= myCollider.meleeWeaponDamage;
+            hitPoint -= meleeWeapon.meleeWeaponDamage;
             if (hitPoint <= 0)
             {
                 Destroy(gameObject);
