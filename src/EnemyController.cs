@@ -30,7 +30,7 @@ public class EnemyController : MonoBehaviour {
 		int healthBonus = hitPoint >= 20 ? 10 : 0;
 		// The inspector value is a base scaled by level, and integer division drops the remainder.
 		// Base 20 at level 3 gives 3*2*5+10 = 40. A base below 4 gives 0.
-		hitPoint = (PlayerPrefs.GetInt(GameController.PLAYER_LEVEL,1) * LEVEL_MODIFIER) * (int)(hitPoint/4) + healthBonus;
+		hitPoint = (PlayerPrefs.GetInt(GameController.PLAYER_LEVEL,1) * LEVEL_MODIFIER) * (hitPoint/4) + healthBonus;
 		if(player == null){
             var objPlayer = GameObject.Find("Player");
             if(objPlayer != null){
@@ -75,7 +75,7 @@ public class EnemyController : MonoBehaviour {
 		RaycastHit2D wallHit = Physics2D.Raycast(transform.position, direction, 0, Wall);
 		// The enemy moves along its up axis, which is the way it is turned, not straight at the
 		// player.
-		if(distance < discovery_distance_follow && !stun && !(bool)wallHit)
+		if(distance < discovery_distance_follow && !stun && !wallHit)
 		{
 			Vector3 position = transform.position;
 			Vector3 velocity = new Vector3( 0, maxspeed *Time.deltaTime, 0 );

@@ -91,11 +91,11 @@ public class PlayerController : MonoBehaviour
     {
         this.hitPoint = PlayerPrefs.GetInt("Hitpoint", 4);
         this.goldCount = PlayerPrefs.GetInt("Gold", 0);
-        this.hasAxe = (PlayerPrefs.GetInt("Axe", 0) == 1) ? true : false;
-        this.hasBoot = (PlayerPrefs.GetInt("Boot", 0) == 1) ? true : false;
+        this.hasAxe = PlayerPrefs.GetInt("Axe", 0) == 1;
+        this.hasBoot = PlayerPrefs.GetInt("Boot", 0) == 1;
         if (this.hasBoot)
             this.speed += new Vector2(1, 1);
-        this.hasGun = (PlayerPrefs.GetInt("Gun", 0) == 1) ? true : false;
+        this.hasGun = PlayerPrefs.GetInt("Gun", 0) == 1;
     }
     void Awake()
     {
@@ -324,8 +324,7 @@ public class PlayerController : MonoBehaviour
                 break;
 
             case "Civilian(Clone)":
-                var gameObjectCol = colliderObject.gameObject;
-                CivilianController civilianController = gameObjectCol.GetComponent<CivilianController>();
+                CivilianController civilianController = colliderObject.gameObject.GetComponent<CivilianController>();
                 // Without enough gold nothing happens and the civilian stays.
                 if (this.goldCount >= civilianController.gold)
                 {
