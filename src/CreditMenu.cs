@@ -18,7 +18,7 @@ public class CreditMenu : MonoBehaviour
         yield return null;
         scrollBar.value = 1f;
         autoScroll = true;
-        highscore.text += PlayerPrefs.GetInt("Highscore", 0).ToString();
+        highscore.text += PlayerPrefs.GetInt(GameController.HIGH_SCORE, 0).ToString();
     }
     
     void Update()

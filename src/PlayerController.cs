@@ -89,13 +89,13 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     private void LoadPlayerSetting()
     {
-        this.hitPoint = PlayerPrefs.GetInt("Hitpoint", 4);
-        this.goldCount = PlayerPrefs.GetInt("Gold", 0);
-        this.hasAxe = PlayerPrefs.GetInt("Axe", 0) == 1;
-        this.hasBoot = PlayerPrefs.GetInt("Boot", 0) == 1;
+        this.hitPoint = PlayerPrefs.GetInt(GameController.PLAYER_HITPOINT, 4);
+        this.goldCount = PlayerPrefs.GetInt(GameController.PLAYER_GOLD, 0);
+        this.hasAxe = PlayerPrefs.GetInt(GameController.PLAYER_AXE, 0) == 1;
+        this.hasBoot = PlayerPrefs.GetInt(GameController.PLAYER_BOOT, 0) == 1;
         if (this.hasBoot)
             this.speed += new Vector2(1, 1);
-        this.hasGun = PlayerPrefs.GetInt("Gun", 0) == 1;
+        this.hasGun = PlayerPrefs.GetInt(GameController.PLAYER_GUN, 0) == 1;
     }
     void Awake()
     {
@@ -166,7 +166,7 @@ public class PlayerController : MonoBehaviour
         if (!(movement.Equals(Vector2.zero)))
         {
             this.ChangeAnimation();
-            if ((!source.isPlaying) && PlayerPrefs.GetInt("Sound") == 1)
+            if ((!source.isPlaying) && PlayerPrefs.GetInt(GameController.SOUND) == 1)
                 source.PlayOneShot(walksound, 0.6f);
         }
         // Checked in LateUpdate so that damage taken anywhere earlier in the frame is seen before
@@ -187,7 +187,7 @@ public class PlayerController : MonoBehaviour
         meleeCDTime = MELEE_CD_TIME;
         Object meleeResource = Resources.Load("Prefabs/" + MELEE_WEAPON_LIST[0]);
         Object.Instantiate(meleeResource, this.gameObject.transform.position, Quaternion.identity);
-        if (PlayerPrefs.GetInt("Sound") == 1)
+        if (PlayerPrefs.GetInt(GameController.SOUND) == 1)
             source.PlayOneShot(meleesound, 0.4f);
     }
 
@@ -299,14 +299,14 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     private void RecordPlayData()
     {
-        PlayerPrefs.SetInt("Hitpoint", hitPoint);
-        PlayerPrefs.SetInt("Gold", this.goldCount);
-        PlayerPrefs.SetInt("Axe", this.hasAxe ? 1 : 0);
-        PlayerPrefs.SetInt("Boot", this.hasBoot ? 1 : 0);
-        PlayerPrefs.SetInt("Gun", this.hasGun ? 1 : 0);
+        PlayerPrefs.SetInt(GameController.PLAYER_HITPOINT, hitPoint);
+        PlayerPrefs.SetInt(GameController.PLAYER_GOLD, this.goldCount);
+        PlayerPrefs.SetInt(GameController.PLAYER_AXE, this.hasAxe ? 1 : 0);
+        PlayerPrefs.SetInt(GameController.PLAYER_BOOT, this.hasBoot ? 1 : 0);
+        PlayerPrefs.SetInt(GameController.PLAYER_GUN, this.hasGun ? 1 : 0);
         // Level is counted up here, before the portal reloads the scene, so the stored level means
         // the next level to play.
-        PlayerPrefs.SetInt("Level", PlayerPrefs.GetInt("Level") + 1);
+        PlayerPrefs.SetInt(GameController.PLAYER_LEVEL, PlayerPrefs.GetInt(GameController.PLAYER_LEVEL) + 1);
     }
     private void OnTriggerEnter2D(Collider2D colliderObject)
     {
@@ -548,8 +548,8 @@ public class PlayerController : MonoBehaviour
     private void RecordHighScore()
     {
         // Both values default to 1 when never saved.
-        if ((PlayerPrefs.GetInt("Level", 1) > PlayerPrefs.GetInt("Highscore", 1)))
-            PlayerPrefs.SetInt("Highscore", PlayerPrefs.GetInt("Level", 1));
+        if ((PlayerPrefs.GetInt(GameController.PLAYER_LEVEL, 1) > PlayerPrefs.GetInt(GameController.HIGH_SCORE, 1)))
+            PlayerPrefs.SetInt(GameController.HIGH_SCORE, PlayerPrefs.GetInt(GameController.PLAYER_LEVEL, 1));
     }
     /// <summary>
     /// set gold's text

@@ -49,7 +49,7 @@ public class StoryMenu : MonoBehaviour
         {
             // With no saved Highscore the default 0 keeps every page hidden; a Highscore of 8 or
             // more shows all 8.
-            if (i <= PlayerPrefs.GetInt("Highscore", 0))
+            if (i <= PlayerPrefs.GetInt(GameController.HIGH_SCORE, 0))
                 stories[i - 1].enabled = true;
         }
     }
